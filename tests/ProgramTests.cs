@@ -99,7 +99,7 @@ namespace TrainStoreFrontEnd.Tests
         [Fact]
         public void StartupChecksReportEachMissingInstall()
         {
-            typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            callProgram("Main");
 
             Assert.Equal("  - MSTS is not, or not correctly, installed\n  - Train Store is not installed, or not set to run as admin.", Program.errorMsg);
             Assert.Equal(1, boxesClosed);
@@ -108,7 +108,7 @@ namespace TrainStoreFrontEnd.Tests
             Program.dataError = 0;
             Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Microsoft Games\Train Simulator\1.0", "Path", dataPath + "-missing");
             Registry.SetValue(Program.regKey, "Store Path", dataPath);
-            typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            callProgram("Main");
 
             Assert.Equal(" - Folder shown in MSTS Registry entry doesn't exist.\n  - Train Store is not correctly installed", Program.errorMsg);
         }
@@ -125,6 +125,17 @@ namespace TrainStoreFrontEnd.Tests
             Assert.False(Directory.Exists(dataPath));
             Assert.False(TSFE2.notClosed);
 
+            setup.Controls["firstNameBox"].Text = "First";
+            File.WriteAllText(dataPath, "");                // A file where the folder goes: a fault, and the dialog closes
+            click(setup, "okButton");
+            Assert.Equal(2, boxesClosed);
+            Assert.Equal(1, TSFE2.dataError);
+            Assert.False(TSFE2.notClosed);
+
+            File.Delete(dataPath);
+            TSFE2.dataError = 0;
+            setup = new TSFE2();
+            setup.Show();
             setup.Controls["firstNameBox"].Text = "First";
             click(setup, "okButton");
             string profileFile = dataPath + @"\TS_First_REG.txt";
