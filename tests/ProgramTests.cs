@@ -68,7 +68,6 @@ namespace TrainStoreFrontEnd.Tests
         // The store tool's key with the values the tests read back, then read as Main reads it
         static void setStoreKey(string storePath, string unstored)
         {
-            Registry.SetValue(Program.regKey, "TS EXE Path", "/bin/true");
             Registry.SetValue(Program.regKey, "Store Path", storePath);
             Registry.SetValue(Program.regKey, "Everything Unstored", unstored);
             TSFE1.readTSRegistry();
