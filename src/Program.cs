@@ -382,6 +382,7 @@ namespace TrainStoreFrontEnd
                     }
 
                 }
+                existReg.Close();
             }
             else
             {
