@@ -356,11 +356,11 @@ namespace TrainStoreFrontEnd
             postRunRegValue.Clear();
             
             // The Wow6432Node key is tried first here, the reverse of the order used in Main.
-            string currentRegKey32 = @"Software\Wow6432Node\R.T. Carden\Train Store";
-            string currentRegKey64 = @"Software\R.T. Carden\Train Store";
+            string currentRegKey64 = @"Software\Wow6432Node\R.T. Carden\Train Store";
+            string currentRegKey32 = @"Software\R.T. Carden\Train Store";
 
-            RegistryKey existReg = Registry.LocalMachine.OpenSubKey(currentRegKey32);
-            if (existReg == null) existReg = Registry.LocalMachine.OpenSubKey(currentRegKey64);
+            RegistryKey existReg = Registry.LocalMachine.OpenSubKey(currentRegKey64);
+            if (existReg == null) existReg = Registry.LocalMachine.OpenSubKey(currentRegKey32);
             if (existReg != null)
             {
                 // The blank first pair keeps the names and values lists aligned with a profile
