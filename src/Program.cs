@@ -117,8 +117,8 @@ namespace TrainStoreFrontEnd
             // already counted above.
             if (existReg != null)
             {
-                object MstsRegInt = existReg.GetValue("MSTS EXE Path");
-                if (MstsRegInt == null)                                     //  Check 2 of 4 - Is the Train Store Registry present?
+                object mstsExePath = existReg.GetValue("MSTS EXE Path");
+                if (mstsExePath == null)                                     //  Check 2 of 4 - Is the Train Store Registry present?
                 {
                     buildMessage("  - Train Store is not correctly installed");
                     dataError++;
