@@ -401,7 +401,7 @@ namespace TrainStoreFrontEnd
                 // The literal holds two backslashes, so the path gets a doubled separator, which
                 // Windows treats as one; for a profile named "A" the file is TS_A_REG.reg inside
                 // the export folder.
-                string fileSavePath = regExportPath + @"\\TS_" + runFlag + "_REG." + "reg";
+                string fileSavePath = regExportPath + @"\\TS_" + runFlag + "_REG.reg";
                 ExportTSRegistryKey(regKey, fileSavePath);
                 
             }
