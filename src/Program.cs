@@ -118,7 +118,7 @@ namespace TrainStoreFrontEnd
             if (existReg != null)
             {
                 object mstsExePath = existReg.GetValue("MSTS EXE Path");
-                if (mstsExePath == null)                                     //  Check 2 of 4 - Is the Train Store Registry present?
+                if (mstsExePath == null)                                    //  Check 2 of 4 - Is the Train Store Registry present?
                 {
                     buildMessage("  - Train Store is not correctly installed");
                     dataError++;
